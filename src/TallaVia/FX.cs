@@ -5,6 +5,9 @@
  * both flags are true when the template is applied, a left mouse press on the template's
  * ContentPresenters grid also flips the control.
  */
+// FX's default style lies in this assembly's Themes/Generic.xaml.
+[assembly: System.Windows.ThemeInfo(System.Windows.ResourceDictionaryLocation.None, System.Windows.ResourceDictionaryLocation.SourceAssembly)]
+
 namespace TallaVia
 {
     using System.Windows;
