@@ -33,6 +33,12 @@ namespace Simon.Tests
                 var shown = PlayRound(board);
                 Assert.Equal("01", shown[shown.Count - 1]);
                 Assert.All(shown.GetRange(0, shown.Count - 1), s => Assert.Equal("00", s));
+                // A miss in the next game's first round shows that game's score, not the last one's.
+                Press(board, "NewBtn");
+                Wait(1.5);
+                string lit = Path.GetFileNameWithoutExtension(((MediaElement)board.FindName("SimonSounds")).Source.LocalPath);
+                Press(board, Pads[int.Parse(lit.Substring("tone".Length)) % Pads.Length]);
+                Assert.Equal("00", Score(board));
             });
         }
 

@@ -101,8 +101,9 @@ namespace Simon
 
         private void StartGameTimer_Completed(object sender, EventArgs e)
         {
-            // The lists are replaced and the positions reset, so no state from the previous game
-            // carries over.
+            // The lists are replaced and the positions and score reset, so no state from the
+            // previous game carries over.
+            CurrentScore = "00";
             CurrentPosition = 0;
             PlayerPosition = 0;
             CurrentGame = new System.Collections.Generic.List<int>();
