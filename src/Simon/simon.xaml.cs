@@ -60,7 +60,7 @@ namespace Simon
             sbPrefsBtn.Begin();
             // The FRONT button on the back side also uses this handler, so each call turns the
             // board to the other side.
-            SilverligthFX1.ExecuteFlip();
+            SilverlightFX1.ExecuteFlip();
         }
 
         private void PrefsStateTimer_Completed(object sender, EventArgs e)
