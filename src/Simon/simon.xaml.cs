@@ -148,11 +148,11 @@ namespace Simon
                     FormatScoreBoard(int.Parse(CurrentScore));
 
                     //Unhightlist PressedButton
-                    Storyboard sbStartGameTimerKey = this.TopSimonGrid.FindResource("NewBtnPressedKey") as Storyboard;
+                    Storyboard sbNewBtn = this.TopSimonGrid.FindResource("NewBtnPressedKey") as Storyboard;
                     // After two seconds this storyboard runs TopScoresTimer_Completed. The
                     // sequence and PlayerPosition are left as they are, so a later press is still
                     // checked against the same step.
-                    sbStartGameTimerKey.Begin();
+                    sbNewBtn.Begin();
                 }
                 else
                 {
@@ -189,8 +189,8 @@ namespace Simon
                         // from the first step.
                         CurrentGame.Add(RandomNumber(1, 5));
 
-                        Storyboard sbStartGameTimerKey = this.TopSimonGrid.FindResource("GameLoopStartKey") as Storyboard;
-                        sbStartGameTimerKey.Begin();
+                        Storyboard sbGameLoopStartKey = this.TopSimonGrid.FindResource("GameLoopStartKey") as Storyboard;
+                        sbGameLoopStartKey.Begin();
                     }// End at Array End
                     else
                     {
