@@ -130,7 +130,7 @@ namespace Simon
         private void Sound_MediaEnded(object sender, RoutedEventArgs e)
         {
             (sender as MediaElement).Stop();
-            (sender as MediaElement).Position = new TimeSpan(0);
+            (sender as MediaElement).Position = TimeSpan.Zero;
         }
 
         private void CheckButtonPress(int PressButId)
@@ -340,8 +340,7 @@ namespace Simon
         private int RandomNumber(int min, int max) 
         { 
            // Random.Next excludes the upper bound, so RandomNumber(1, 5) returns 1 to 4.
-           Random random = new Random(); 
-           return random.Next(min, max); 
+           return new Random().Next(min, max); 
         } 
     }
 }
